@@ -76,7 +76,7 @@ namespace RepoFileClient
             // 
             this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOk.Location = new System.Drawing.Point(13, 13);
-            this.btnOk.Name = "btnOk";
+            this.btnOk.Name = "btnOK";
             this.btnOk.Size = new System.Drawing.Size(109, 23);
             this.btnOk.TabIndex = 0;
             this.btnOk.Text = "Отправить";

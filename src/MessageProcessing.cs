@@ -116,7 +116,7 @@ namespace RepoFileClient
             {
                 if (!repositoryWrapper.Init(wsSettings, out error))
                 {
-                    WriteLog(ResourceProvider.GetString("WEBSERVICEFAIL"), error);
+                    WriteLog(ResourceProvider.GetString("WEBSERVICEFAILED"), error);
                     wrappersInited = false;
                     return false;
                 }
