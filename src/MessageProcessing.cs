@@ -531,10 +531,11 @@ namespace RepoFileClient
 
         private string GetFileName(string s)
         {
-            int nPos = s.LastIndexOf('\\');
-            // LastIndexOf returns -1 when there is no backslash. Substring(-1) would then throw,
-            // so paths must contain a backslash.
-            s = s.Substring(nPos).TrimStart('\\');
+            // Under Mono a listed file is "dir\/name" (the folder keeps its trailing backslash), so the
+            // name starts after the last separator of either kind. Substring(-1) would throw, so
+            // paths must contain a separator.
+            int nPos = s.LastIndexOfAny(new[] { '\\', '/' });
+            s = s.Substring(nPos).TrimStart('\\', '/');
             // A leading dot does not count as an extension, so ".cfg" keeps its whole name.
             if (s.LastIndexOf('.') > 0)
             {
@@ -545,8 +546,8 @@ namespace RepoFileClient
 
         private string GetFileNameWithExtension(string s)
         {
-            int nPos = s.LastIndexOf('\\');
-            return s.Substring(nPos).TrimStart('\\');
+            int nPos = s.LastIndexOfAny(new[] { '\\', '/' });
+            return s.Substring(nPos).TrimStart('\\', '/');
         }
 
         private string GetFileExtension(string s)
