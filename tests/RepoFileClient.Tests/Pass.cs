@@ -49,11 +49,12 @@ namespace RepoFileClient.Tests
         public readonly MessageProcessing Processing;
         private readonly List<string> log = new List<string>();
 
-        public Pass(bool auto100Request = false, bool moveRejected = false, bool rollDate = false)
+        public Pass(bool auto100Request = false, bool moveRejected = false, bool rollDate = false, bool showBeforeSend = false)
         {
-            // Every MessageProcessing stays subscribed to the static callback event; only this one
-            // is to receive callbacks.
+            // Every MessageProcessing stays subscribed to the static callback event, and every form
+            // to the preview event; only this one is to receive them.
             typeof(MessageProcessing).Assembly.GetType("RepoFileClient.CallbackService").GetField("CallbackReceived", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(MessageProcessing).GetField("NeedUserVerification", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Processing = new MessageProcessing();
             MessageProcessing.ProcessingInfoReceived += Log;
             Directory.CreateDirectory(Path.Combine(Root, "out"));
@@ -66,7 +67,8 @@ namespace RepoFileClient.Tests
                 InputFilesEncoding = "UTF-8",
                 isAuto100Request = auto100Request,
                 isMoveRejected = moveRejected,
-                isRollDate = rollDate
+                isRollDate = rollDate,
+                isShowBeforeSend = showBeforeSend
             });
         }
 

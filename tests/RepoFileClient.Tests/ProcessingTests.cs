@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace RepoFileClient.Tests
@@ -73,6 +74,59 @@ namespace RepoFileClient.Tests
 
                 pass.Run(() => pass.Text.Contains(string.Format(ResourceProvider.GetString("DECODINGERROR"), "")));
                 Assert.False(File.Exists(pass.Path2("in", "x.000")));
+            }
+        }
+
+        [Fact]
+        public void PreviewCancelSkipsTheFileAndOkSendsIt()
+        {
+            using (var pass = new Pass(showBeforeSend: true))
+            {
+                var answer = false;
+                var shown = "";
+                MessageProcessing.NeedUserVerification += (text, type) => { shown = type + ":" + text; return answer; };
+                Assert.True(pass.Init(repository.Url), pass.Text);
+                pass.Write("p.100", "1");
+
+                pass.Run(() => pass.Text.Contains(ResourceProvider.GetString("USERABORTED")));
+                Assert.Equal("100:1", shown);
+                Assert.True(File.Exists(pass.Path2("out", "p.100")));
+
+                answer = true;
+                pass.Run(() => File.Exists(pass.Path2("sent", "p.100")));
+                Assert.True(File.Exists(pass.Path2("in", "p.100")));
+            }
+        }
+
+        [Fact]
+        public void DateRollingAndNameClashInTheSentFolder()
+        {
+            using (var pass = new Pass(rollDate: true))
+            {
+                var today = DateTime.Now.ToString("yyyy_MM_dd");
+                Assert.True(pass.Init(repository.Url), pass.Text);
+                for (var i = 0; i < 3; i++)
+                {
+                    pass.Write("a.000", "<a/>");
+                    pass.Run(() => !File.Exists(pass.Path2("out", "a.000")));
+                }
+
+                Assert.True(File.Exists(pass.Path2("in", today, "a.000")));
+                Assert.Equal(new[] { "0_a.000", "1_a.000", "a.000" }, Array.ConvertAll(Directory.GetFiles(pass.Path2("sent", today)), f => Path.GetFileName(f.Replace('\\', '/'))).OrderBy(f => f));
+            }
+        }
+
+        [Fact]
+        public void BulkRequestWithBadDatesIsMovedWithMoveRejected()
+        {
+            using (var pass = new Pass(moveRejected: true))
+            {
+                Assert.True(pass.Init(repository.Url), pass.Text);
+                pass.Write("dates.500", "yesterday|tomorrow|TEST01|<request/>");
+
+                pass.Run(() => File.Exists(pass.Path2("sent", "dates.500")));
+                Assert.Contains(string.Format(ResourceProvider.GetString("WRONGFILEFORMAT"), "dates.500"), pass.Text);
+                Assert.False(Directory.Exists(pass.Path2("in", "dates")));
             }
         }
     }
