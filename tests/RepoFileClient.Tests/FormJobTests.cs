@@ -7,7 +7,7 @@ using static RepoFileClient.Tests.FormTests;
 
 namespace RepoFileClient.Tests
 {
-    public class FormJobTests : IClassFixture<RepositoryFixture>
+    public class FormJobTests : IClassFixture<RepositoryFixture>, IDisposable
     {
         private readonly RepositoryFixture repository;
         private readonly string root = Path.Combine(Path.GetTempPath(), "rfc-" + Guid.NewGuid().ToString("N"));
@@ -91,6 +91,12 @@ namespace RepoFileClient.Tests
             Assert.True(worker.IsAlive);
             Close(form);
             Assert.True(worker.Join(5000));
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
         }
 
         private RepoFileClient ConfiguredForm()

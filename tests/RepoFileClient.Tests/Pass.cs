@@ -114,6 +114,7 @@ namespace RepoFileClient.Tests
         {
             MessageProcessing.ProcessingInfoReceived -= Log;
             Processing.Finish();
+            Directory.Delete(Root, true);
         }
 
         private void Log(string line)

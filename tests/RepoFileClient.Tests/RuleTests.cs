@@ -55,6 +55,7 @@ namespace RepoFileClient.Tests
             finally
             {
                 processing.Finish();
+                Directory.Delete(dir, true);
             }
         }
 
