@@ -5,8 +5,6 @@
 // repository certificate (certificate included), base64-encoded.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Pkcs;
@@ -149,7 +147,7 @@ namespace RepositoryServiceStub
         {
             string sender;
             Verify(data, "GetXmlMessages", out sender);
-            return Documents().Where(d => d.Sender == code && d.Received >= start && d.Received <= end).Select(d => Zip(d.Content)).ToArray();
+            return Documents().Where(d => d.Sender == code && d.Received >= start && d.Received <= end).Select(d => RepoFileClient.ArchiveHelper.Zip(d.Content)).ToArray();
         }
 
         private byte[] Verify(byte[] data, string operation, out string sender)
@@ -253,17 +251,6 @@ namespace RepositoryServiceStub
             {
             }
             return leaves;
-        }
-
-        private static byte[] Zip(string text)
-        {
-            var bytes = Encoding.UTF8.GetBytes(text);
-            using (var output = new MemoryStream())
-            {
-                using (var gzip = new GZipStream(output, CompressionMode.Compress))
-                    gzip.Write(bytes, 0, bytes.Length);
-                return output.ToArray();
-            }
         }
     }
 }

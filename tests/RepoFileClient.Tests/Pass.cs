@@ -1,3 +1,4 @@
+extern alias stub;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +23,7 @@ namespace RepoFileClient.Tests
 
         public RepositoryFixture()
         {
-            host = RepositoryServiceStub.RepositoryService.Start(Url, Path.Combine(SignatureTests.Certs, "repo.pfx"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "organizations.xml"));
+            host = stub::RepositoryServiceStub.RepositoryService.Start(Url, Path.Combine(SignatureTests.Certs, "repo.pfx"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "organizations.xml"));
         }
 
         public void Dispose()
