@@ -99,7 +99,7 @@ namespace RepositoryServiceStub
         public string GetMessageInfoByID(byte[] data, int type)
         {
             string sender;
-            var number = Encoding.Unicode.GetString(Verify(data, "GetMessageInfoByID " + type, out sender));
+            var number = Text(Encoding.Unicode, Verify(data, "GetMessageInfoByID " + type, out sender));
             var document = Find(number);
             if (document == null)
                 return Reply(NotFound(number));
@@ -131,14 +131,14 @@ namespace RepositoryServiceStub
         public string GetStatusByNumDoc(byte[] data)
         {
             string sender;
-            var numDoc = Encoding.Unicode.GetString(Verify(data, "GetStatusByNumDoc", out sender)).Trim('\0', '\uFEFF', ' ', '\r', '\n');
+            var numDoc = Text(Encoding.Unicode, Verify(data, "GetStatusByNumDoc", out sender));
             return Reply(new XElement("documents", new XAttribute("numDoc", numDoc), Documents().Where(d => d.Content.Contains(numDoc)).Select(Status)).ToString());
         }
 
         public string GetStatusErrorMsgByID(byte[] data)
         {
             string sender;
-            var number = Encoding.UTF8.GetString(Verify(data, "GetStatusErrorMsgByID", out sender));
+            var number = Text(Encoding.UTF8, Verify(data, "GetStatusErrorMsgByID", out sender));
             var document = Find(number);
             return Reply(document == null ? NotFound(number) : document.Error);
         }
@@ -201,14 +201,22 @@ namespace RepositoryServiceStub
         private Document Find(string number)
         {
             int n;
-            if (!int.TryParse(number.Trim('\0', '\uFEFF', ' ', '\r', '\n'), out n))
+            if (!int.TryParse(number, out n))
                 return null;
             return Documents().FirstOrDefault(d => d.Number == n);
         }
 
+        /// <summary>
+        /// A number or document reference sent as text, without padding, byte order mark or line end.
+        /// </summary>
+        private static string Text(Encoding encoding, byte[] content)
+        {
+            return encoding.GetString(content).Trim('\0', '\uFEFF', ' ', '\r', '\n');
+        }
+
         private static string NotFound(string number)
         {
-            return new XElement("error", "Document " + number.Trim('\0', '\uFEFF', ' ', '\r', '\n') + " not found").ToString();
+            return new XElement("error", "Document " + number + " not found").ToString();
         }
 
         private static XElement Status(Document document)
