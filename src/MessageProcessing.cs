@@ -378,8 +378,12 @@ namespace RepoFileClient
 
                         byte[][] dataForInput = repositoryWrapper.SendDocumentsRequest(dataToSend, dtt, dttEnd, dataToSplit[2], out error);
                         // Parts that were received are still saved when the request reports an
-                        // error. The error then goes into the completion marker.
-                        ProcessMassRequest(dataForInput, currentFileName, currentFileExtension, error);
+                        // error. The error then goes into the completion marker. A part that cannot
+                        // be written leaves the request in the outgoing folder for the next pass.
+                        if (!ProcessMassRequest(dataForInput, currentFileName, currentFileExtension, error))
+                        {
+                            continue;
+                        }
                         moveFile(file, processingData.SentDir, processingData.isRollDate, currentFileNameWithExtension, out error);
                     }
                     else
@@ -401,8 +405,9 @@ namespace RepoFileClient
         /// <summary>
         /// Each archive part is unzipped into its own file, 0.xml, 1.xml and so on, under a folder
         /// named after the request. A final complete.xml holds the part count and any error text.
+        /// A failed write stops there, with no complete.xml, and returns false.
         /// </summary>
-        private void ProcessMassRequest(byte[][] data, string currentFileName, string currentFileExtension, string parentError)
+        private bool ProcessMassRequest(byte[][] data, string currentFileName, string currentFileExtension, string parentError)
         {
             for (int i = 0; i < data.GetLength(0); i++)
             {
@@ -411,20 +416,23 @@ namespace RepoFileClient
                 // A part that unzips to empty text is skipped, but its index is still used up.
                 if (!string.IsNullOrEmpty(unzippedMassage))
                 {
-                    ProcessMassReplyData(unzippedMassage, currentFileName, i.ToString());
+                    if (!ProcessMassReplyData(unzippedMassage, currentFileName, i.ToString()))
+                    {
+                        return false;
+                    }
                 }
             }
             if (!string.IsNullOrEmpty(parentError))
             {
-                ProcessMassReplyData(data.GetLength(0) + "|Error: " + parentError, currentFileName, "complete");
+                return ProcessMassReplyData(data.GetLength(0) + "|Error: " + parentError, currentFileName, "complete");
             }
             else
             {
-                ProcessMassReplyData(data.GetLength(0) + "", currentFileName, "complete");
+                return ProcessMassReplyData(data.GetLength(0) + "", currentFileName, "complete");
             }
         }
 
-        private void ProcessMassReplyData(string replyData, string currentFileName, string currIndex)
+        private bool ProcessMassReplyData(string replyData, string currentFileName, string currIndex)
         {
             byte[] dataToWrite = Encoding.UTF8.GetBytes(replyData);
             
@@ -453,16 +461,30 @@ namespace RepoFileClient
             }
             
             WriteInputFile(processingData.InputDir, currentFileName + "\\" + currIndex.ToString() + ".xml", dataToWrite, processingData.InputFilesEncoding, processingData.isRollDate, out error);
+            if (!String.IsNullOrEmpty(error))
+            {
+                WriteLog(ResourceProvider.GetString("WRITEERROR") + "{0}", error);
+                return false;
+            }
+            return true;
         }
 
         /// <summary>
-        /// The reply is base64 of signed data. Invalid base64 throws here, because only the decode
-        /// error is checked.
+        /// The reply is base64 of signed data. A reply that is null or not base64 is reported like a
+        /// decode error.
         /// </summary>
         private void ProcessReplyData(string replyData, string currentFileName, string currentFileExtension)
         {
             string error = string.Empty;
-            byte[] dataToWrite = signatureWrapper.DecodeSignedData(Convert.FromBase64String(replyData), out error);
+            byte[] dataToWrite = null;
+            try
+            {
+                dataToWrite = signatureWrapper.DecodeSignedData(Convert.FromBase64String(replyData), out error);
+            }
+            catch (Exception ex)
+            {
+                error = ex.Message.Replace("\r\n", "");
+            }
             if (!String.IsNullOrEmpty(error))
             {
                 WriteLog(ResourceProvider.GetString("DECODINGERROR"), error);
@@ -479,7 +501,7 @@ namespace RepoFileClient
                 WriteInputFile(processingData.InputDir, currentFileName + "." + currentFileExtension, dataToWrite, processingData.InputFilesEncoding, processingData.isRollDate, out error);
                 if (!String.IsNullOrEmpty(error))
                 {
-                    WriteLog(ResourceProvider.GetString("WRITEERROR") + error);
+                    WriteLog(ResourceProvider.GetString("WRITEERROR") + "{0}", error);
                     return;
                 }
             }
@@ -499,7 +521,7 @@ namespace RepoFileClient
             {
                 if (data.StartsWith("id ="))
                 {
-                    data = data.Replace("id =", "").Trim();
+                    data = data.Substring("id =".Length).Trim();
                 }
                 else
                 {

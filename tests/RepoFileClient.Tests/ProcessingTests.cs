@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.ServiceModel;
 using Xunit;
 
 namespace RepoFileClient.Tests
@@ -40,7 +42,8 @@ namespace RepoFileClient.Tests
                 pass.Write("a.000", "<trade>bulk</trade>");
                 pass.Run(() => File.Exists(pass.Path2("sent", "a.000")));
 
-                pass.Write("bulk.500", DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "|" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd") + "|TEST01|<request/>");
+                var request = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") + "|" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd") + "|TEST01|<request/>";
+                pass.Write("bulk.500", request);
                 pass.Write("bad.500", "2020-01-01|2020-01-02|TEST01");
                 pass.Run(() => File.Exists(pass.Path2("sent", "bulk.500")) && pass.Text.Contains(string.Format(ResourceProvider.GetString("WRONGFILEFORMAT"), "bad.500")));
 
@@ -48,6 +51,15 @@ namespace RepoFileClient.Tests
                 Assert.Equal((parts.Length - 1).ToString(), File.ReadAllText(pass.Path2("in", "bulk", "complete.xml")));
                 Assert.Contains(parts, part => File.ReadAllText(part) == "<trade>bulk</trade>");
                 Assert.True(File.Exists(pass.Path2("out", "bad.500")));
+
+                // A part that cannot be written is logged, and the request stays for the next pass.
+                File.Delete(pass.Path2("in", "bulk", "0.xml"));
+                Directory.CreateDirectory(pass.Path2("in", "bulk", "0.xml"));
+                pass.Write("bulk.500", request);
+                var isProcessing = typeof(MessageProcessing).GetField("isProcessing", BindingFlags.NonPublic | BindingFlags.Instance);
+                pass.Run(() => pass.Text.Contains(ResourceProvider.GetString("WRITEERROR")) && !(bool)isProcessing.GetValue(pass.Processing));
+                Assert.True(File.Exists(pass.Path2("out", "bulk.500")));
+                Assert.False(File.Exists(pass.Path2("sent", "0_bulk.500")));
             }
         }
 
@@ -56,11 +68,18 @@ namespace RepoFileClient.Tests
         {
             using (var pass = new Pass())
             {
-                Assert.True(pass.Init(repository.Url, callbackUrl: "http://127.0.0.1:" + RepositoryFixture.FreePort() + "/CallbackService.svc"), pass.Text);
+                var callbackUrl = "http://127.0.0.1:" + RepositoryFixture.FreePort() + "/CallbackService.svc";
+                Assert.True(pass.Init(repository.Url, callbackUrl: callbackUrl), pass.Text);
                 pass.Write("cb.000", "<trade/>");
 
                 pass.Run(() => Directory.Exists(pass.Path2("in")) && Directory.GetFiles(pass.Path2("in"), "*.cbf").Length > 0);
                 Assert.Contains("ACCEPTED", File.ReadAllText(Directory.GetFiles(pass.Path2("in"), "*.cbf")[0]));
+
+                // What is not base64 is reported, and the callback service still answers.
+                var factory = new ChannelFactory<ICallback>(new BasicHttpBinding(), callbackUrl);
+                Assert.Equal("OK", factory.CreateChannel().SendData("not base64"));
+                factory.Close();
+                Assert.Contains(string.Format(ResourceProvider.GetString("DECODINGERROR"), ""), pass.Text);
             }
         }
 
