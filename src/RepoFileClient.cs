@@ -1263,7 +1263,13 @@ namespace RepoFileClient
                 tbSent.Text = parameters.SentDir;
                 tbCertNum.Text = parameters.CertNum;
                 tbServiceEndPoint.Text = parameters.EndPoint;
-                nudTimerInterval.Value = parameters.TimerInterval;
+                // NumericUpDown.Value throws outside its Minimum..Maximum range (1..600 seconds), so
+                // an out-of-range stored interval is ignored and the current value kept.
+                try
+                {
+                    nudTimerInterval.Value = parameters.TimerInterval;
+                }
+                catch { }
                 if (parameters.isUserCert)
                     rbUserCert.Checked = true;
                 else
@@ -1389,10 +1395,9 @@ namespace RepoFileClient
                 return false;
             }
 
-            // If callback registration is off and no local IPv4 address was found, SelectedItem is
-            // null here, so the address is built before the registration flag is consulted and
-            // throws. The address is always built, even when it will not be registered.
-            string strCallbackAPIAddress = "http://" + cbCallbackIP.SelectedItem.ToString() + ":" + nudCallbackPort.Value.ToString() + @"/CallbackService.svc";
+            // The address is always built, even when it will not be registered. With registration off
+            // and no IP selected, SelectedItem is null and the unused address has an empty host.
+            string strCallbackAPIAddress = "http://" + Convert.ToString(cbCallbackIP.SelectedItem) + ":" + nudCallbackPort.Value.ToString() + @"/CallbackService.svc";
             return processingModule.InitWrappersWithParameters(MakeWSSettingsFromGUI(), MakeDSSettingsFromGUI(), cbRegisterCallback.Checked, strCallbackAPIAddress);
         }
 

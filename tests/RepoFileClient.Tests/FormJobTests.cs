@@ -76,6 +76,12 @@ namespace RepoFileClient.Tests
                 Field<ComboBox>(form, "cbCallbackIP").SelectedIndex = -1;
                 Click(form, "btnManualProcessing_Click");
                 Assert.Contains(ResourceProvider.GetString("CALLBACKIPEMPTY"), Field<TextBox>(form, "tbLog").Text);
+
+                // Without registration no IP is needed.
+                Field<CheckBox>(form, "cbRegisterCallback").Checked = false;
+                File.WriteAllText(Path.Combine(root, "out", "noip.000"), "<a/>");
+                Click(form, "btnManualProcessing_Click");
+                Pass.Wait(() => File.Exists(Path.Combine(root, "sent", "noip.000")));
             }
             finally
             {

@@ -52,6 +52,12 @@ namespace RepoFileClient.Tests
                 Assert.Equal("/tmp/out", Field<TextBox>(form, "tbOutput").Text);
                 Assert.Equal("pa55 word", Field<MaskedTextBox>(form, "mtbProxyPassword").Text);
                 Assert.Equal(7, Field<NumericUpDown>(form, "nudTimerInterval").Value);
+
+                // An interval over the control's maximum keeps the current value; the rest loads.
+                Config.SaveConfig(new ParametersStruct { TimerInterval = 900, OutputDir = "/tmp/other" }, Application.StartupPath + "\\config.xml");
+                Click(form, "btnLoadCfg_Click");
+                Assert.Equal(7, Field<NumericUpDown>(form, "nudTimerInterval").Value);
+                Assert.Equal("/tmp/other", Field<TextBox>(form, "tbOutput").Text);
             }
             finally
             {
