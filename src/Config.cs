@@ -24,9 +24,10 @@ namespace RepoFileClient
       {
         // A missing or unreadable file, or bad XML, leaves the default ParametersStruct, so
         // callers cannot tell a failed load from a fresh config.
-        FileStream fileStream = File.Open(sFullPath, FileMode.Open, FileAccess.Read, FileShare.Write);
-        paramStruct = (ParametersStruct)cerealizer.Deserialize(fileStream);
-        fileStream.Close();
+        using (FileStream fileStream = File.Open(sFullPath, FileMode.Open, FileAccess.Read, FileShare.Write))
+        {
+          paramStruct = (ParametersStruct)cerealizer.Deserialize(fileStream);
+        }
       }
       catch
       { }
@@ -47,9 +48,10 @@ namespace RepoFileClient
         XmlSerializer cerealizer = new XmlSerializer(typeof(ParametersStruct));
         // FileMode.Create truncates an existing file; a failure mid-write can leave it partial and
         // returns false.
-        FileStream fileStream = File.Open(GetFullFilePath(sFileName), FileMode.Create, FileAccess.Write, FileShare.Read);
-        cerealizer.Serialize(fileStream, paramStruct);
-        fileStream.Close();
+        using (FileStream fileStream = File.Open(GetFullFilePath(sFileName), FileMode.Create, FileAccess.Write, FileShare.Read))
+        {
+          cerealizer.Serialize(fileStream, paramStruct);
+        }
 
         return true;
       }
