@@ -15,7 +15,7 @@ namespace RepoFileClient
     /// <param name="sFileName">Путь к файлу конфигурации</param>
     public static ParametersStruct GetConfigFromFile(string sFileName)
     {
-      XmlSerializer cerealizer = new XmlSerializer(typeof(ParametersStruct));
+      XmlSerializer serializer = new XmlSerializer(typeof(ParametersStruct));
       ParametersStruct paramStruct = new ParametersStruct();
 
       string sFullPath = GetFullFilePath(sFileName);
@@ -26,7 +26,7 @@ namespace RepoFileClient
         // callers cannot tell a failed load from a fresh config.
         using (FileStream fileStream = File.Open(sFullPath, FileMode.Open, FileAccess.Read, FileShare.Write))
         {
-          paramStruct = (ParametersStruct)cerealizer.Deserialize(fileStream);
+          paramStruct = (ParametersStruct)serializer.Deserialize(fileStream);
         }
       }
       catch
@@ -45,12 +45,12 @@ namespace RepoFileClient
     {
       try 
       {
-        XmlSerializer cerealizer = new XmlSerializer(typeof(ParametersStruct));
+        XmlSerializer serializer = new XmlSerializer(typeof(ParametersStruct));
         // FileMode.Create truncates an existing file; a failure mid-write can leave it partial and
         // returns false.
         using (FileStream fileStream = File.Open(GetFullFilePath(sFileName), FileMode.Create, FileAccess.Write, FileShare.Read))
         {
-          cerealizer.Serialize(fileStream, paramStruct);
+          serializer.Serialize(fileStream, paramStruct);
         }
 
         return true;
