@@ -164,7 +164,7 @@ namespace RepoFileClient
         /// Выбор сертификата из доступных
         /// </summary>
         /// <returns></returns>
-        public static string PickCertificateSubjectName(bool isUserCert)
+        public static string PickCertificateSerialNumber(bool isUserCert)
         {
             var openLocation = (isUserCert ? StoreLocation.CurrentUser : StoreLocation.LocalMachine);
             var storeToOpen = StoreName.My;
@@ -175,9 +175,9 @@ namespace RepoFileClient
                 // выбор сертификата
                 try
                 {
-                    var CurentCert = X509Certificate2UI.SelectFromCollection(store.Certificates, ResourceProvider.GetString("CHOOSECERT"), ResourceProvider.GetString("CHOOSECERTEX"), X509SelectionFlag.SingleSelection)[0];
+                    var chosenCert = X509Certificate2UI.SelectFromCollection(store.Certificates, ResourceProvider.GetString("CHOOSECERT"), ResourceProvider.GetString("CHOOSECERTEX"), X509SelectionFlag.SingleSelection)[0];
                     // если успешно, то
-                    return CurentCert.SerialNumber;
+                    return chosenCert.SerialNumber;
                 }
                 catch
                 {

@@ -1111,7 +1111,7 @@ namespace RepoFileClient
         //Кнопка выбора сертификата
         private void btnLoadCert_Click(object sender, EventArgs e)
         {
-            tbCertNum.Text = DigitalSignatureWrapper.PickCertificateSubjectName(rbUserCert.Checked);
+            tbCertNum.Text = DigitalSignatureWrapper.PickCertificateSerialNumber(rbUserCert.Checked);
         }
 
         //Запуск хендлера
