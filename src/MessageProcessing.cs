@@ -325,8 +325,7 @@ namespace RepoFileClient
                         continue;
                     }
 
-                    string dataForInput = string.Empty;
-                    dataForInput = repositoryWrapper.SendGeneralMessage(dataToSend, currentFileExtension, callbackWrapper.ServiceAddress, out error);
+                    string dataForInput = repositoryWrapper.SendGeneralMessage(dataToSend, currentFileExtension, callbackWrapper.ServiceAddress, out error);
                     // An empty reply leaves the file in the outgoing folder, even when
                     // isMoveRejected is set, so it is sent again on the next pass.
                     if (dataForInput == string.Empty)
@@ -411,12 +410,11 @@ namespace RepoFileClient
         {
             for (int i = 0; i < data.GetLength(0); i++)
             {
-                string unzippedMassage = "";
-                unzippedMassage = ArchiveHelper.Unzip(data[i]);
+                string unzippedMessage = ArchiveHelper.Unzip(data[i]);
                 // A part that unzips to empty text is skipped, but its index is still used up.
-                if (!string.IsNullOrEmpty(unzippedMassage))
+                if (!string.IsNullOrEmpty(unzippedMessage))
                 {
-                    if (!ProcessMassReplyData(unzippedMassage, currentFileName, i.ToString()))
+                    if (!ProcessMassReplyData(unzippedMessage, currentFileName, i.ToString()))
                     {
                         return false;
                     }
@@ -460,7 +458,7 @@ namespace RepoFileClient
                 }
             }
             
-            WriteInputFile(processingData.InputDir, currentFileName + "\\" + currIndex.ToString() + ".xml", dataToWrite, processingData.InputFilesEncoding, processingData.isRollDate, out error);
+            WriteInputFile(processingData.InputDir, currentFileName + "\\" + currIndex + ".xml", dataToWrite, processingData.InputFilesEncoding, processingData.isRollDate, out error);
             if (!String.IsNullOrEmpty(error))
             {
                 WriteLog(ResourceProvider.GetString("WRITEERROR") + "{0}", error);
@@ -605,9 +603,9 @@ namespace RepoFileClient
                 case "103":
                 case "104":
                 case "300":
-                    return Encoding.GetEncoding("Unicode");
+                    return Encoding.GetEncoding(c_NUMEncodingName);
                 default:
-                    return Encoding.GetEncoding("UTF-8");
+                    return Encoding.GetEncoding(c_XMLEncodingName);
             }
         }
 
@@ -615,20 +613,20 @@ namespace RepoFileClient
         {
             int i = 0;
             error = string.Empty;
-            string outputFileWithoutExtension = outputFileNameWithExtension;
+            string newFileName = outputFileNameWithExtension;
             string dateFolder = GetDirectory(sentDir, isControlDate);
             // On a name clash the file gets a counter prefix, for example a.txt becomes 0_a.txt,
             // then 1_a.txt.
             if (File.Exists(dateFolder + outputFileNameWithExtension))
             {
                 // The first check tests the original name, so i=0 is always tried first.
-                while (File.Exists(dateFolder + outputFileWithoutExtension))
+                while (File.Exists(dateFolder + newFileName))
                 {
-                    outputFileWithoutExtension = i.ToString() + "_" + outputFileNameWithExtension;
+                    newFileName = i.ToString() + "_" + outputFileNameWithExtension;
                     i++;
                 }
                 WriteLog(ResourceProvider.GetString("FILEALREADYEXISTS"), outputFileNameWithExtension);
-                outputFileNameWithExtension = outputFileWithoutExtension;
+                outputFileNameWithExtension = newFileName;
                 WriteLog(ResourceProvider.GetString("NEWFILENAME"), outputFileNameWithExtension);
             }
             try
@@ -655,7 +653,7 @@ namespace RepoFileClient
             }
             catch (Exception ex)
             {
-                error = ex.Message.ToString().Replace("\r\n", "");
+                error = ex.Message.Replace("\r\n", "");
             }
 
             return returnValue;
@@ -674,7 +672,7 @@ namespace RepoFileClient
             }
             catch (Exception ex)
             {
-                error = ex.Message.ToString().Replace("\r\n", "");
+                error = ex.Message.Replace("\r\n", "");
                 return;
             }
 
