@@ -28,7 +28,7 @@ namespace RepoFileClient
         IWebProxy _proxy;
         ICredentials _cred;
 
-        global::RepoFileClient.WebReference.RepositoryService repo;
+        WebReference.RepositoryService repo;
 
         public bool isInited
         {
@@ -82,7 +82,7 @@ namespace RepoFileClient
             }
             catch (Exception ex)
             {
-                error = ex.Message.ToString().Replace("\r\n", "");
+                error = ex.Message.Replace("\r\n", "");
                 return false;
             }
 
