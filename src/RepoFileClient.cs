@@ -1174,7 +1174,7 @@ namespace RepoFileClient
 
             // While running, the proxy controls are always disabled. When stopped, they follow the
             // system-proxy checkbox: they are disabled while the system settings are in use.
-            ManageProxyControls(isStart ? isStart : cbUseDefaultProxySettings.Checked);
+            ManageProxyControls(isStart || cbUseDefaultProxySettings.Checked);
             cbAuto100Request.Enabled = !isStart;
             cbMoveRejectedToSent.Enabled = !isStart;
         }
@@ -1429,7 +1429,7 @@ namespace RepoFileClient
 
             // Only the user/machine choice is stored. Machine is implied whenever the user radio
             // is not checked.
-            parameters.isUserCert = rbUserCert.Checked ? true : false;
+            parameters.isUserCert = rbUserCert.Checked;
             // An empty string is saved when no encoding is chosen. On load, that matches no item,
             // so no encoding gets selected.
             parameters.OutputFilesEncoding = cbEncodingOut.SelectedItem != null ? cbEncodingOut.SelectedItem.ToString() : "";
@@ -1485,24 +1485,19 @@ namespace RepoFileClient
         //write loglines
         private void WriteLog(string sLogData)
         {
-            // mi is always null at this check, so the delegate is always built.
-            MethodInvoker mi = null;
             try
             {
-                if (mi == null)
+                MethodInvoker mi = delegate
                 {
-                    mi = delegate
+                    // The log is wiped once it passes 50000 lines, so the text box does not
+                    // grow without bound. A marker line is written first.
+                    if (tbLog.Lines.Length > 50000)
                     {
-                        // The log is wiped once it passes 50000 lines, so the text box does not
-                        // grow without bound. A marker line is written first.
-                        if (tbLog.Lines.Length > 50000)
-                        {
-                            tbLog.Clear();
-                            tbLog.AppendText(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + @"Log cleared due to 50000 messages limit." + Environment.NewLine);
-                        }
-                        tbLog.AppendText(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + sLogData + Environment.NewLine);
-                    };
-                }
+                        tbLog.Clear();
+                        tbLog.AppendText(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + @"Log cleared due to 50000 messages limit." + Environment.NewLine);
+                    }
+                    tbLog.AppendText(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff ") + sLogData + Environment.NewLine);
+                };
                 // Invoke marshals the append to the UI thread, since processing events can arrive
                 // from other threads. If Invoke throws, for example before the handle exists, the
                 // append is done directly.
@@ -1619,8 +1614,7 @@ namespace RepoFileClient
             // keep their designer text. Only direct children of each tab page are visited.
             if (!String.IsNullOrEmpty(ResourceProvider.GetString("MainFormCaption")))
                 this.Text = ResourceProvider.GetString("MainFormCaption") + " (" + System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString() + ")";
-            var tabCollection = tcMain.TabPages;
-            foreach (TabPage page in tabCollection)
+            foreach (TabPage page in tcMain.TabPages)
             {
                 if (!String.IsNullOrEmpty(ResourceProvider.GetString(page.Name)))
                     page.Text = ResourceProvider.GetString(page.Name);
